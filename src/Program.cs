@@ -137,12 +137,13 @@ namespace cuestion_4
                 Console.Clear();
                 DibujarTablero(tablero, 1);
                 Console.Write("\n\nEscoge las cordenadas:\nColumna:");
-                int a = Convert.ToInt16(Console.ReadLine());
+                bool valida = int.TryParse(Console.ReadLine(), out int a);
                 Console.Write("Fila:");
-                int b = Convert.ToInt16(Console.ReadLine());                
+                valida &= int.TryParse(Console.ReadLine(), out int b);                
                 // Coordinates are used as [fila, columna], so the column typed first goes to the
-                // last index; a value outside 0..9 throws IndexOutOfRangeException and bad text
-                // makes Convert.ToInt16 throw.
+                // last index; a value outside the board or text that is no number asks again.
+                if (!valida || a < 0 || b < 0 || b >= tablero.GetLength(1) || a >= tablero.GetLength(2))
+                    continue;
                 if (tablero[1, b, a] == '-')
                     DestaparRecursivo(tablero,b,a);
                 if (tablero[0, b, a] == 'M')

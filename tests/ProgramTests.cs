@@ -71,8 +71,9 @@ namespace cuestion_4.Tests
                 tablero[0, f, c] = 'M';
             Program.ColocarNumeros(tablero);
 
-            // The first shot opens 89 of the 90 safe cells; counting the open cell again would reach 90 and win.
-            string salida = Disparar(tablero, "5,5", "5,5", "1,0");
+            // Text and a row off the board are asked again. The first real shot opens 89 of the 90 safe
+            // cells; counting the open cell again would reach 90 and win.
+            string salida = Disparar(tablero, "x,5", "5,10", "5,5", "5,5", "1,0");
 
             Assert.DoesNotContain("HAS GANADO", salida);
             Assert.Contains("GAME OVER", salida);
