@@ -133,7 +133,7 @@ namespace cuestion_4
             // is 10*10-10 = 90 on the default board.
             while (cortar == 0 && puntos<(tablero.GetLength(1) * tablero.GetLength(2) - nminas))
             {
-                int minaskm = (tablero.GetLength(1) * tablero.GetLength(2) - nminas);                
+                int casillasSeguras = (tablero.GetLength(1) * tablero.GetLength(2) - nminas);                
                 Console.Clear();
                 DibujarTablero(tablero, 1);
                 Console.Write("\n\nEscoge las cordenadas:\nColumna:");
@@ -152,7 +152,7 @@ namespace cuestion_4
                     Console.Clear();
                     Console.WriteLine("\n\tGAME OVER\n\n\tHas pulsado una mina");
                 }
-                else if (puntos==minaskm)
+                else if (puntos==casillasSeguras)
                 {
                     Console.Clear();
                     Console.WriteLine("\n\nHAS GANADO\n\nNo has pulsado ninguna mina");
