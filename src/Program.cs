@@ -51,8 +51,8 @@ namespace cuestion_4
         public static void ColocarMinas(char[,,] tablero)
         {
             Random rndMine = new Random();
-            int xLen = tablero.GetLength(1);
-            int yLen = tablero.GetLength(2);
+            int yLen = tablero.GetLength(1);
+            int xLen = tablero.GetLength(2);
             int x, y;
             //posicionamiento de minas en la tabla maestra (i=0)
             int cont = 0;
@@ -60,8 +60,8 @@ namespace cuestion_4
             {
                 // The mine loop only ends after nminas distinct '-' cells have been marked, so
                 // nminas must not exceed the number of cells or it never finishes.
-                y = rndMine.Next(0, xLen);
-                x = rndMine.Next(0, yLen);
+                y = rndMine.Next(0, yLen);
+                x = rndMine.Next(0, xLen);
                 if (tablero[0, y, x] == '-')
                 {
                     tablero[0, y, x] = 'M';
